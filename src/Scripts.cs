@@ -359,8 +359,8 @@ public class cam_con : MonoBehaviour
 						}else if (ex_button.guiTexture.HitTest(Input.touches[i].position))
 						{
 							// The button's active flag doubles as the grenade cooldown; pause also
-							// clears it, and the cooldown code below restores it only when
-							// unpaused and alive.
+							// clears it, resume restores it only once the cooldown is over, and the
+							// cooldown code below restores it only when unpaused and alive.
 							if (ex_button.active)
 							{
 								cha_con.action = 4;
@@ -387,7 +387,7 @@ public class cam_con : MonoBehaviour
 									Time.timeScale = 1;
 									ui.pauseui.SetActiveRecursively(false);
 									attack_button.active =true;
-									ex_button.active =true;
+									ex_button.active =ex_time <= 0;
 									ui.gameui.SetActiveRecursively(true);
 								}
 							}	
@@ -633,8 +633,9 @@ public class PlayerCharacter : MonoBehaviour
 						action = 5;
 						cha_do = true;
 						dead = true;
-						// Writes this run's kill count under best.
-						PlayerPrefs.SetInt("best",burn_manager.killed);
+						// Keeps the higher of this run's kill count and the stored best.
+						if (burn_manager.killed > PlayerPrefs.GetInt("best",0))
+							PlayerPrefs.SetInt("best",burn_manager.killed);
 						// The final UI appears after 2 s; OnTriggerEnter may be a coroutine in
 						// Unity.
 						yield return new WaitForSeconds(2);

@@ -170,11 +170,11 @@ public class GameTests
 		Assert.DoesNotContain(enemy.gameObject, Engine.objects);
 	}
 
-	// With 30 kills an enemy next to the player always attacks.
-	static PlayerCharacter Besieged()
+	// With 27 kills or more an enemy next to the player always attacks.
+	static PlayerCharacter Besieged(int kills = 30)
 	{
 		Level();
-		burn_manager.killed = 30;
+		burn_manager.killed = kills;
 		Put(Enemies()[0], 0, 1.5f);
 		var player = Get<PlayerCharacter>("player");
 		while (!player.dead && Host.frame < 900)
@@ -322,6 +322,8 @@ public class GameTests
 		Assert.Equal(0, player.cha_hp);
 		Assert.Single(output.ToString().Split('\n'), l => l == "sound dead");
 		Assert.Equal(30, PlayerPrefs.GetInt("best", -1));
+		Besieged(27);
+		Assert.Equal(30, PlayerPrefs.GetInt("best", -1));
 	}
 
 	[Fact]
@@ -356,6 +358,13 @@ public class GameTests
 		Assert.False(Find("ex_button").active);
 		Tap(2, 1169, 529);
 		Play("2.2");
+		Assert.True(Find("ex_button").active);
+		Tap(3, 1008, 80);
+		Tap(3.5f, 1169, 529);
+		Tap(4, 1169, 529);
+		Play("8.2");
+		Assert.False(Find("ex_button").active);
+		Play("8.7");
 		Assert.True(Find("ex_button").active);
 	}
 
