@@ -170,9 +170,9 @@ public class ani_event : MonoBehaviour
 		this.enemy_con.cha_do = false;
 	}
 	
-	public virtual void  do_atk (float ttt){
-		// Whichever attack collider is assigned stays on for ttt seconds, and Update turns it off.
-		atk_time = ttt;
+	public virtual void  do_atk (float atk_t){
+		// Whichever attack collider is assigned stays on for atk_t seconds, and Update turns it off.
+		atk_time = atk_t;
 		//enable attack object if called
 		if ((cha_atk))
 		{
