@@ -242,7 +242,7 @@ public class burn_manager : MonoBehaviour
 		if (cur_eneny < max_enemy)
 		{
 			//randomly generate eneny at one of the spawn position
-			GameObject clone = (GameObject)Instantiate(enemy, pos[Random.Range(0, pos.Length)].transform.position, transform.rotation);
+			Instantiate(enemy, pos[Random.Range(0, pos.Length)].transform.position, transform.rotation);
 			cur_eneny++;
 		}
 	}
